@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The game keeps its state in statics, so each test starts the example afresh, at the Title
+/// scene, with PlayerPrefs in a folder of its own.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter screen = new StringWriter();
+    protected readonly gameData gD = new gameData();
+    readonly string folder = Directory.GetCurrentDirectory();
+
+    protected GameTest()
+    {
+        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
+        Engine.Out = screen;
+        Restart();
+        Player.Start();
+    }
+
+    public void Dispose() => Directory.SetCurrentDirectory(folder);
+
+    /// <summary>Drops the singletons' cached instances, as a new start of the program does.</summary>
+    protected static void Restart()
+    {
+        typeof(SavableSingleton<SaveData>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(SavableSingleton<ClearData>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    protected static void Run(params string[] lines)
+    {
+        foreach (var line in lines) Player.Run(line);
+    }
+
+    protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+
+    protected static bool Shown(string name) => Engine.Components.Any(c => c.gameObject.name == name && c.gameObject.activeInHierarchy);
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class PartsTest : GameTest
+{
+    class Row : MasterBase
+    {
+        public int ID { get; private set; }
+        public string Name { get; private set; }
+        public float PX { get; private set; }
+    }
+
+    [Fact]
+    public void MasterTableReadsColumnsByHeaderSkipsBlankAndDropsShortRows()
+    {
+        File.WriteAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "test_rows.csv"), "PX,ID,Name\r\n1.5,7,a\r\n\r\n2,8\r\n3,9,c\r\n");
+        var table = new MasterTableBase<Row>();
+        table.Load("test_rows");
+        Assert.Equal(new[] { 7, 9 }, table.All.ConvertAll(r => r.ID));
+        Assert.Equal("c", table.All[1].Name);
+        Assert.Equal(1.5f, table.All[0].PX);
+        Assert.Contains("can't load: 2,8", screen.ToString());
+    }
+
+    [Fact]
+    public void SavesReadBackAfterARestartAndResetDeletesThem()
+    {
+        SaveData.Instance.pCard = new List<List<int>> { new List<int> { 3, 48 }, new List<int> { 9 } };
+        SaveData.Instance.bgmVol = 0.25f;
+        SaveData.Instance.SEVol = 1f;
+        SaveData.Instance.virusSkip = true;
+        SaveData.Instance.Save();
+        ClearData.Instance.ClearJob[1][4] = 2;
+        ClearData.Instance.Save();
+        Restart();
+        Assert.Equal(new[] { 3, 48 }, SaveData.Instance.pCard[0]);
+        Assert.Equal(new[] { 9 }, SaveData.Instance.pCard[1]);
+        Assert.Equal(0.25f, SaveData.Instance.bgmVol);
+        Assert.Equal(1f, SaveData.Instance.SEVol);
+        Assert.True(SaveData.Instance.virusSkip);
+        Assert.Equal(new[] { 0, 0, 0, 0, 2 }, ClearData.Instance.ClearJob[1]);
+        SaveData.Instance.Reset();
+        Assert.Equal("", PlayerPrefs.GetString("SaveData"));
+        Assert.Empty(SaveData.Instance.pCard);
+    }
+}
