@@ -39,6 +39,15 @@ public abstract class GameTest : IDisposable
         foreach (var line in lines) Player.Run(line);
     }
 
+    /// <summary>New game at the level, one player for each role, to Main's first turn.</summary>
+    protected static mainScript StartMain(int level, params int[] roles)
+    {
+        Run("onClickStartButton", "onClickLevelButton " + level, "onClickNumButton " + roles.Length);
+        foreach (int role in roles) Run("toggle Toggle_job" + role);
+        Run("onClickStartButton");
+        return Engine.Components.OfType<mainScript>().Single();
+    }
+
     protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     protected static bool Shown(string name) => Engine.Components.Any(c => c.gameObject.name == name && c.gameObject.activeInHierarchy);
