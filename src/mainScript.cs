@@ -14,6 +14,7 @@ public class mainScript : MonoBehaviour {
 	public List<List<int>> cardColor = new List<List<int>>();//所持カードの色チェック用
 	public List<int> meetCard = new List<int>();//交代カードチェック用配列(0:なし 1:兵士(移動カード渡し) 2:研究者(カードもらう) 3:指導者(1&2のミックス))
 	public List<int> onNum = new List<int>();//チェックされた配列を取っておくよう
+	List<int> sCard = new List<int>();//カード選択で並べたカード
 
 	public int actMax;	//1ターンの移動回数
 	public int cubeMax;	//キューブ最大値
@@ -1597,7 +1598,7 @@ public class mainScript : MonoBehaviour {
 	        ch_obj.GetComponent<Text>().text = GameMessages.GetMessage(13, num.ToString());
 
 		//選択内容のカード配列
-		List<int> sCard = new List<int>();
+		sCard = new List<int>();
 		if(VacSelect){
 			sCard.AddRange(cardColor[vacCard]);
 		}else{
@@ -1643,9 +1644,8 @@ public class mainScript : MonoBehaviour {
 		int k=0;
 		foreach(var tg in GameObject.FindGameObjectsWithTag("Toggle")){
 			if(tg.GetComponent<Toggle>().isOn){
-				// The k-th toggle is mapped to the k-th card in the sorted hand, so toggle order
-				// must match sCard order.
-				onNum.Add(gD.pCard[pn][k]);
+				// The k-th toggle stands for the k-th card that SelectCard listed.
+				onNum.Add(sCard[k]);
 			}
 			k++;
 		}

@@ -48,6 +48,15 @@ public abstract class GameTest : IDisposable
         return Engine.Components.OfType<mainScript>().Single();
     }
 
+    /// <summary>After the test arranges gameData, lets Main's Update evaluate the menu again.</summary>
+    protected static void Arranged()
+    {
+        GameFlags.menuEnabled = false;
+        Engine.Frame(0.1f);
+        GameFlags.menuEnabled = true;
+        Engine.Frame(0.1f);
+    }
+
     protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     protected static bool Shown(string name) => Engine.Components.Any(c => c.gameObject.name == name && c.gameObject.activeInHierarchy);
