@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,31 +5,231 @@ using Xunit;
 
 public class ActionTest : GameTest
 {
-    readonly mainScript main;
-
-    public ActionTest()
+    /// <summary>A level 1 game of these roles with no cubes on the board.</summary>
+    void Game(params int[] roles)
     {
-        main = StartMain(1, 0, 1);
+        StartMain(1, roles);
         foreach (var town in gD.Town) town.Clear();
         foreach (var town in gD.Town) town.AddRange(new[] { 0, 0, 0, 0 });
     }
 
-    void Hand(int player, params int[] cards)
+    /// <summary>Places the pawns, deals these hands and lets the menu be evaluated.</summary>
+    void Arrange(int[] here, params int[][] hands)
     {
-        gD.pCard[player] = cards.ToList();
-        gD.spCard.Clear();
-        gD.spCard.AddRange(gD.pCard.SelectMany(h => h).Where(c => c >= 48).OrderBy(c => c));
+        gD.pHere = here.ToList();
+        gD.pCard = hands.Select(h => h.ToList()).ToList();
+        gD.spCard = hands.SelectMany(h => h).Where(c => c >= 48).OrderBy(c => c).ToList();
         Arranged();
     }
 
+    static bool[] Menu() => Engine.Components.OfType<Button>().Where(b => b.gameObject.tag == "menuButton").OrderBy(b => b.gameObject.name).Select(b => b.interactable).ToArray();
+
+    static int Live(string name) => Engine.Components.OfType<Button>().Count(b => b.gameObject.name == name && b.gameObject.activeInHierarchy);
+
     [Fact]
-    public void CureWithMoreCardsDiscardsExactlyThePickedOnes()
+    public void MenuEnablesOnlyWhatTheTurnPlayerCanDo()
     {
-        Hand(0, 2, 3, 12, 13, 14, 15, 16, 17);
-        Run("onClickButton 7", "toggle Toggle_card(Clone) 0", "toggle Toggle_card(Clone) 1", "toggle Toggle_card(Clone) 2", "toggle Toggle_card(Clone) 3", "toggle Toggle_card(Clone) 5", "click csButton");
-        Assert.Equal(new[] { 2, 3, 16 }, gD.pCard[0]);
-        Assert.Equal(new[] { 12, 13, 14, 15, 17 }, gD.g_pDeck);
-        Assert.Equal(1, gD.Vac[1]);
-        Assert.Equal(GameMessages.GetMessage(4, "黄"), Find<Text>("dialogText").text);
+        Game(2, 3);
+        gD.Town[0][2] = 1;
+        Arrange(new[] { 0, 0 }, new[] { 0, 12, 13, 14, 15 }, new[] { 30 });
+        Assert.Equal(new[] { true, true, true, false, false, true, true, true, false, false, true, true }, Menu());
+        gD.pBase.Add(5);
+        Arrange(new[] { 5, 0 }, new[] { 48 }, new[] { 30 });
+        Assert.Equal(new[] { true, false, false, true, false, false, false, false, false, true, true, true }, Menu());
+        gD.actNum = 5;
+        Arranged();
+        Assert.Equal(new[] { false, false, false, false, false, false, false, false, false, true, true, true }, Menu());
+    }
+
+    [Fact]
+    public void WalkGoesToALinkedTownCountsTheActionAndSaves()
+    {
+        Game(0, 1);
+        Run("onClickButton 1");
+        Assert.Equal(2, Live("cur_move(Clone)"));
+        Run("click cur_move(Clone) 1");
+        Assert.Equal(4, gD.pHere[0]);
+        Assert.Equal(2, gD.actNum);
+        Restart();
+        Assert.Equal(new[] { 4, 0 }, SaveData.Instance.pHere);
+    }
+
+    [Fact]
+    public void CharterDiscardsTheCurrentTownShuttleNoneFlightTheDestination()
+    {
+        Game(0, 1);
+        gD.pBase.Add(30);
+        Arrange(new[] { 0, 0 }, new[] { 0, 20, 30 }, new[] { 9 });
+        Run("onClickButton 3", "click cur_move(Clone) 29");
+        Assert.Equal(30, gD.pHere[0]);
+        Run("onClickButton 4", "click cur_move(Clone) 0");
+        Assert.Equal(0, gD.pHere[0]);
+        Run("onClickButton 2", "click cur_move(Clone) 0");
+        Assert.Equal(20, gD.pHere[0]);
+        Assert.Equal(new[] { 30 }, gD.pCard[0]);
+        Assert.Equal(new[] { 0, 20 }, gD.g_pDeck);
+        Assert.Equal(4, gD.actNum);
+    }
+
+    [Fact]
+    public void BuildBaseDiscardsTheCardButNotForRoleZeroAndASeventhAsksWhichToRemove()
+    {
+        Game(2, 0);
+        gD.pBase.AddRange(new[] { 1, 2, 3, 4 });
+        Arrange(new[] { 5, 6 }, new[] { 5, 7 }, new[] { 9 });
+        Run("onClickButton 5");
+        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, gD.pBase);
+        Assert.Equal(new[] { 7 }, gD.pCard[0]);
+        gD.turnPL = gD.turnNum = 1;
+        Arranged();
+        Run("onClickButton 5", "closeDialog 0");
+        Assert.Equal(7, Live("cur_move(Clone)"));
+        Run("click cur_move(Clone) 1");
+        Assert.Equal(new[] { 0, 2, 3, 4, 5, 6 }, gD.pBase);
+        Assert.Equal(new[] { 9 }, gD.pCard[1]);
+    }
+
+    [Fact]
+    public void TreatRemovesOneCubeOfTheColourChosenWhenThereAreSeveral()
+    {
+        Game(0, 1);
+        gD.Town[0][0] = 2;
+        gD.Town[0][3] = 1;
+        Arranged();
+        Run("onClickButton 6", "closeDialog 3");
+        Assert.Equal(new[] { 2, 0, 0, 0 }, gD.Town[0]);
+        Run("onClickButton 6");
+        Assert.Equal(new[] { 1, 0, 0, 0 }, gD.Town[0]);
+        Assert.Equal(3, gD.actNum);
+    }
+
+    [Fact]
+    public void RoleOneAndCuredColoursClearTheTownAndTheLastCubeEradicates()
+    {
+        Game(0, 1);
+        gD.Vac[2] = 1;
+        gD.Town[0][2] = 3;
+        gD.Town[4][2] = 2;
+        gD.Town[4][1] = 3;
+        Arranged();
+        Run("onClickButton 6");
+        Assert.Equal(0, gD.Town[0][2]);
+        gD.turnPL = gD.turnNum = 1;
+        Arranged();
+        Run("onClickButton 1", "click cur_move(Clone) 1");
+        Assert.Equal(new[] { 0, 3, 0, 0 }, gD.Town[4]);
+        Assert.Equal(2, gD.Vac[2]);
+        Assert.Equal(GameMessages.GetMessage(5, "黒"), Find<Text>("dialogText").text);
+        Run("closeDialog 0", "onClickButton 6");
+        Assert.Equal(new[] { 0, 0, 0, 0 }, gD.Town[4]);
+    }
+
+    [Fact]
+    public void CureTakesFiveCardsOrFourForRoleTwoAndAllFourWin()
+    {
+        Game(0, 2);
+        gD.Vac[3] = 1;
+        Arrange(new[] { 0, 0 }, new[] { 3, 12, 13, 14, 15, 16 }, new[] { 24, 25, 26, 27 });
+        Run("onClickButton 7", "closeDialog 0");
+        Assert.Equal(new[] { 3 }, gD.pCard[0]);
+        Assert.Equal(new[] { 0, 1, 0, 1 }, gD.Vac);
+        gD.turnPL = gD.turnNum = 1;
+        Arranged();
+        Run("onClickButton 7");
+        Assert.Empty(gD.pCard[1]);
+        Assert.Equal(new[] { 0, 1, 1, 1 }, gD.Vac);
+        Assert.False(Shown("Panel_End(Clone)"));
+        gD.pCard[1].AddRange(new[] { 0, 1, 2, 4 });
+        Run("closeDialog 0");
+        Arranged();
+        Run("onClickButton 7", "closeDialog 0");
+        Assert.Equal(GameMessages.GetMessage(3), Find<Text>("dialogText").text);
+        Assert.Equal(1, ClearData.Instance.ClearNum[1]);
+    }
+
+    [Fact]
+    public void ShareGivesOrTakesTheCardOfTheTownBothStandIn()
+    {
+        Game(0, 1);
+        Arrange(new[] { 5, 5 }, new[] { 5, 7 }, new[] { 9 });
+        Run("onClickButton 8", "click chgButton1(Clone)");
+        Assert.Equal(new[] { 7 }, gD.pCard[0]);
+        Assert.Equal(new[] { 5, 9 }, gD.pCard[1]);
+        Run("onClickButton 8", "click chgButton2(Clone)");
+        Assert.Equal(new[] { 5, 7 }, gD.pCard[0]);
+        Assert.Equal(3, gD.actNum);
+    }
+
+    [Fact]
+    public void RoleThreeGivesTheTownCardChosenAndAFullHandDiscards()
+    {
+        Game(3, 0);
+        Arrange(new[] { 5, 5 }, new[] { 2, 7, 48 }, new[] { 9, 10, 11, 12, 13, 14, 15 });
+        Run("onClickButton 8", "click chgButton1(Clone)", "click Button_card(Clone) 1");
+        Assert.Equal(new[] { 2, 48 }, gD.pCard[0]);
+        Run("toggle Toggle_card(Clone) 1", "click csButton");
+        Assert.Equal(new[] { 7, 10, 11, 12, 13, 14, 15 }, gD.pCard[1]);
+        Assert.Equal(new[] { 9 }, gD.g_pDeck);
+    }
+
+    [Fact]
+    public void RoleFourMovesAnotherPawnWithTheTurnPlayersCards()
+    {
+        Game(4, 0);
+        Arrange(new[] { 0, 0 }, new[] { 0, 20 }, new[] { 9 });
+        Assert.True(Find<Button>("menu08_moveOther").interactable);
+        Run("onClickButton 9", "click Button_job(Clone) 1", "onClickButtonMoveOther 3", "click cur_move(Clone) 29");
+        Assert.Equal(new[] { 0, 30 }, gD.pHere);
+        Assert.Equal(new[] { 20 }, gD.pCard[0]);
+        Run("onClickButton 9", "click Button_job(Clone) 1", "onClickButtonMoveOther 12", "click cur_move(Clone) 0");
+        Assert.Equal(new[] { 0, 0 }, gD.pHere);
+        Assert.Equal(3, gD.actNum);
+    }
+
+    [Fact]
+    public void SpecialsTakeAnInfectionDiscardBuildABaseAndSkipTheInfection()
+    {
+        Game(0, 1);
+        gD.g_vDeck = new[] { 3, 7, 9 }.ToList();
+        Arrange(new[] { 0, 0 }, new[] { 1, 48, 49, 50 }, new[] { 9 });
+        Run("onClickButton 10", "click Button_spCard(Clone) 0", "closeDialog 0", "click cur_move(Clone) 1");
+        Assert.Equal(new[] { 3, 9 }, gD.g_vDeck);
+        Run("onClickButton 10", "click Button_spCard(Clone) 0", "closeDialog 0", "click cur_move(Clone) 9");
+        Assert.Equal(new[] { 0, 10 }, gD.pBase);
+        Run("onClickButton 10", "click Button_spCard(Clone) 0", "closeDialog 0");
+        Assert.True(gD.virusSkip);
+        Assert.Equal(new[] { 1 }, gD.pCard[0]);
+        Assert.Empty(gD.spCard);
+        Assert.Equal(new[] { 48, 49, 50 }, gD.g_pDeck);
+        Assert.Equal(1, gD.actNum);
+    }
+
+    [Fact]
+    public void SpecialsMoveAnyPawnAnywhereAndReorderTheTopInfectionCards()
+    {
+        Game(0, 1);
+        gD.vDeck = Enumerable.Range(1, 10).ToList();
+        Arrange(new[] { 0, 0 }, new[] { 51 }, new[] { 52 });
+        Run("onClickButton 10", "click Button_spCard(Clone) 0", "click Button_job(Clone) 1", "closeDialog 0", "click cur_move(Clone) 46");
+        Assert.Equal(new[] { 0, 47 }, gD.pHere);
+        Run("onClickButton 10", "click Button_spCard(Clone) 0", "click upButton 2", "click upButton 5", "click csButton");
+        Assert.Equal(new[] { 1, 3, 2, 4, 6, 5, 7, 8, 9, 10 }, gD.vDeck);
+        Assert.Empty(gD.spCard);
+        Assert.All(gD.pCard, hand => Assert.Empty(hand));
+    }
+
+    [Fact]
+    public void BackCancelsATownACardOrASpecialChoice()
+    {
+        Game(0, 1);
+        Arrange(new[] { 5, 5 }, new[] { 5, 48 }, new[] { 9 });
+        foreach (int action in new[] { 1, 8, 10 })
+        {
+            Run("onClickButton " + action, "click Button_back(Clone)");
+            Assert.True(Find<Button>("menu00_walk").interactable);
+        }
+        Assert.Equal(0, Live("cur_move(Clone)") + Live("chgButton1(Clone)") + Live("Button_spCard(Clone)"));
+        Assert.Equal(new[] { 5, 48 }, gD.pCard[0]);
+        Assert.Equal(1, gD.actNum);
     }
 }

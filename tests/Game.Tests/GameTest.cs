@@ -25,7 +25,12 @@ public abstract class GameTest : IDisposable
         Player.Start();
     }
 
-    public void Dispose() => Directory.SetCurrentDirectory(folder);
+    /// <summary>No script may throw along the way.</summary>
+    public void Dispose()
+    {
+        Directory.SetCurrentDirectory(folder);
+        Xunit.Assert.DoesNotContain("exception ", screen.ToString());
+    }
 
     /// <summary>Drops the singletons' cached instances, as a new start of the program does.</summary>
     protected static void Restart()
