@@ -27,7 +27,14 @@ public static class Player
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
-        Command(words[0], words.Skip(1).ToArray());
+        try
+        {
+            Command(words[0], words.Skip(1).ToArray());
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            Print("can't read the arguments of " + line);
+        }
         Engine.LoadPendingLevel();
         Frames();
     }
@@ -39,7 +46,7 @@ public static class Player
 
     static void Command(string verb, string[] args)
     {
-        int k = args.Length > 1 ? int.Parse(args[1]) : 0;
+        int k = args.Length > 1 && int.TryParse(args[1], out int n) ? n : 0;
         if (verb == "click")
         {
             var button = Live<Button>(args[0]).ElementAtOrDefault(k);

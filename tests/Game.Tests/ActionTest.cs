@@ -5,31 +5,10 @@ using Xunit;
 
 public class ActionTest : GameTest
 {
-    /// <summary>A level 1 game of these roles with no cubes on the board.</summary>
-    void Game(params int[] roles)
-    {
-        StartMain(1, roles);
-        foreach (var town in gD.Town) town.Clear();
-        foreach (var town in gD.Town) town.AddRange(new[] { 0, 0, 0, 0 });
-    }
-
-    /// <summary>Places the pawns, deals these hands and lets the menu be evaluated.</summary>
-    void Arrange(int[] here, params int[][] hands)
-    {
-        gD.pHere = here.ToList();
-        gD.pCard = hands.Select(h => h.ToList()).ToList();
-        gD.spCard = hands.SelectMany(h => h).Where(c => c >= 48).OrderBy(c => c).ToList();
-        Arranged();
-    }
-
-    static bool[] Menu() => Engine.Components.OfType<Button>().Where(b => b.gameObject.tag == "menuButton").OrderBy(b => b.gameObject.name).Select(b => b.interactable).ToArray();
-
-    static int Live(string name) => Engine.Components.OfType<Button>().Count(b => b.gameObject.name == name && b.gameObject.activeInHierarchy);
-
     [Fact]
     public void MenuEnablesOnlyWhatTheTurnPlayerCanDo()
     {
-        Game(2, 3);
+        Game(1, 2, 3);
         gD.Town[0][2] = 1;
         Arrange(new[] { 0, 0 }, new[] { 0, 12, 13, 14, 15 }, new[] { 30 });
         Assert.Equal(new[] { true, true, true, false, false, true, true, true, false, false, true, true }, Menu());
@@ -44,7 +23,7 @@ public class ActionTest : GameTest
     [Fact]
     public void WalkGoesToALinkedTownCountsTheActionAndSaves()
     {
-        Game(0, 1);
+        Game(1, 0, 1);
         Run("onClickButton 1");
         Assert.Equal(2, Live("cur_move(Clone)"));
         Run("click cur_move(Clone) 1");
@@ -57,7 +36,7 @@ public class ActionTest : GameTest
     [Fact]
     public void CharterDiscardsTheCurrentTownShuttleNoneFlightTheDestination()
     {
-        Game(0, 1);
+        Game(1, 0, 1);
         gD.pBase.Add(30);
         Arrange(new[] { 0, 0 }, new[] { 0, 20, 30 }, new[] { 9 });
         Run("onClickButton 3", "click cur_move(Clone) 29");
@@ -74,7 +53,7 @@ public class ActionTest : GameTest
     [Fact]
     public void BuildBaseDiscardsTheCardButNotForRoleZeroAndASeventhAsksWhichToRemove()
     {
-        Game(2, 0);
+        Game(1, 2, 0);
         gD.pBase.AddRange(new[] { 1, 2, 3, 4 });
         Arrange(new[] { 5, 6 }, new[] { 5, 7 }, new[] { 9 });
         Run("onClickButton 5");
@@ -92,7 +71,7 @@ public class ActionTest : GameTest
     [Fact]
     public void TreatRemovesOneCubeOfTheColourChosenWhenThereAreSeveral()
     {
-        Game(0, 1);
+        Game(1, 0, 1);
         gD.Town[0][0] = 2;
         gD.Town[0][3] = 1;
         Arranged();
@@ -106,7 +85,7 @@ public class ActionTest : GameTest
     [Fact]
     public void RoleOneAndCuredColoursClearTheTownAndTheLastCubeEradicates()
     {
-        Game(0, 1);
+        Game(1, 0, 1);
         gD.Vac[2] = 1;
         gD.Town[0][2] = 3;
         gD.Town[4][2] = 2;
@@ -127,7 +106,7 @@ public class ActionTest : GameTest
     [Fact]
     public void CureTakesFiveCardsOrFourForRoleTwoAndAllFourWin()
     {
-        Game(0, 2);
+        Game(1, 0, 2);
         gD.Vac[3] = 1;
         Arrange(new[] { 0, 0 }, new[] { 3, 12, 13, 14, 15, 16 }, new[] { 24, 25, 26, 27 });
         Run("onClickButton 7", "closeDialog 0");
@@ -150,7 +129,7 @@ public class ActionTest : GameTest
     [Fact]
     public void ShareGivesOrTakesTheCardOfTheTownBothStandIn()
     {
-        Game(0, 1);
+        Game(1, 0, 1);
         Arrange(new[] { 5, 5 }, new[] { 5, 7 }, new[] { 9 });
         Run("onClickButton 8", "click chgButton1(Clone)");
         Assert.Equal(new[] { 7 }, gD.pCard[0]);
@@ -163,7 +142,7 @@ public class ActionTest : GameTest
     [Fact]
     public void RoleThreeGivesTheTownCardChosenAndAFullHandDiscards()
     {
-        Game(3, 0);
+        Game(1, 3, 0);
         Arrange(new[] { 5, 5 }, new[] { 2, 7, 48 }, new[] { 9, 10, 11, 12, 13, 14, 15 });
         Run("onClickButton 8", "click chgButton1(Clone)", "click Button_card(Clone) 1");
         Assert.Equal(new[] { 2, 48 }, gD.pCard[0]);
@@ -175,7 +154,7 @@ public class ActionTest : GameTest
     [Fact]
     public void RoleFourMovesAnotherPawnWithTheTurnPlayersCards()
     {
-        Game(4, 0);
+        Game(1, 4, 0);
         Arrange(new[] { 0, 0 }, new[] { 0, 20 }, new[] { 9 });
         Assert.True(Find<Button>("menu08_moveOther").interactable);
         Run("onClickButton 9", "click Button_job(Clone) 1", "onClickButtonMoveOther 3", "click cur_move(Clone) 29");
@@ -189,7 +168,7 @@ public class ActionTest : GameTest
     [Fact]
     public void SpecialsTakeAnInfectionDiscardBuildABaseAndSkipTheInfection()
     {
-        Game(0, 1);
+        Game(1, 0, 1);
         gD.g_vDeck = new[] { 3, 7, 9 }.ToList();
         Arrange(new[] { 0, 0 }, new[] { 1, 48, 49, 50 }, new[] { 9 });
         Run("onClickButton 10", "click Button_spCard(Clone) 0", "closeDialog 0", "click cur_move(Clone) 1");
@@ -207,7 +186,7 @@ public class ActionTest : GameTest
     [Fact]
     public void SpecialsMoveAnyPawnAnywhereAndReorderTheTopInfectionCards()
     {
-        Game(0, 1);
+        Game(1, 0, 1);
         gD.vDeck = Enumerable.Range(1, 10).ToList();
         Arrange(new[] { 0, 0 }, new[] { 51 }, new[] { 52 });
         Run("onClickButton 10", "click Button_spCard(Clone) 0", "click Button_job(Clone) 1", "closeDialog 0", "click cur_move(Clone) 46");
@@ -221,7 +200,7 @@ public class ActionTest : GameTest
     [Fact]
     public void BackCancelsATownACardOrASpecialChoice()
     {
-        Game(0, 1);
+        Game(1, 0, 1);
         Arrange(new[] { 5, 5 }, new[] { 5, 48 }, new[] { 9 });
         foreach (int action in new[] { 1, 8, 10 })
         {

@@ -62,6 +62,27 @@ public abstract class GameTest : IDisposable
         Engine.Frame(0.1f);
     }
 
+    /// <summary>A game of this level and these roles with no cubes on the board.</summary>
+    protected void Game(int level, params int[] roles)
+    {
+        StartMain(level, roles);
+        foreach (var town in gD.Town) town.Clear();
+        foreach (var town in gD.Town) town.AddRange(new[] { 0, 0, 0, 0 });
+    }
+
+    /// <summary>Places the pawns, deals these hands and lets the menu be evaluated.</summary>
+    protected void Arrange(int[] here, params int[][] hands)
+    {
+        gD.pHere = here.ToList();
+        gD.pCard = hands.Select(h => h.ToList()).ToList();
+        gD.spCard = hands.SelectMany(h => h).Where(c => c >= 48).OrderBy(c => c).ToList();
+        Arranged();
+    }
+
+    protected static bool[] Menu() => Engine.Components.OfType<Button>().Where(b => b.gameObject.tag == "menuButton").OrderBy(b => b.gameObject.name).Select(b => b.interactable).ToArray();
+
+    protected static int Live(string name) => Engine.Components.OfType<Button>().Count(b => b.gameObject.name == name && b.gameObject.activeInHierarchy);
+
     protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     protected static bool Shown(string name) => Engine.Components.Any(c => c.gameObject.name == name && c.gameObject.activeInHierarchy);

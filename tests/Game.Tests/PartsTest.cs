@@ -45,4 +45,41 @@ public class PartsTest : GameTest
         Assert.Equal("", PlayerPrefs.GetString("SaveData"));
         Assert.Empty(SaveData.Instance.pCard);
     }
+
+    [Fact]
+    public void FadeoutFadesInThenOutThenIsDestroyed()
+    {
+        var effect = (GameObject)Object.Instantiate(Resources.Load("Prefab/oturn"), new Vector3(0, 0, 0), new Quaternion());
+        var alpha = new List<float>();
+        for (int i = 0; i < 3; i++)
+        {
+            Engine.Frame(0.5f);
+            alpha.Add(effect.GetComponent<SpriteRenderer>().color.a);
+        }
+        Assert.Equal(new[] { 0.5f, 1f, 0.5f }, alpha);
+        Engine.Frame(0.5f);
+        Assert.False(Shown("oturn(Clone)"));
+    }
+
+    [Fact]
+    public void DraggedInstructionsFollowTheMouseInsideTheScreen()
+    {
+        Run("onInstClickButton", "drag Panel_INST(Clone) 700 400");
+        var panel = GameObject.Find("Panel_INST(Clone)").transform;
+        Assert.Equal(new[] { 220f, 130f }, new[] { panel.position.x, panel.position.y });
+        Run("drag Panel_INST(Clone) 2000 -50");
+        Assert.Equal(new[] { 480f, -270f }, new[] { panel.position.x, panel.position.y });
+    }
+
+    [Fact]
+    public void ToggleImageShowsTheOffImageOnlyWhileOff()
+    {
+        Run("onClickStartButton", "onClickNumButton 1");
+        var off = GameObject.Find("Toggle_job2").transform.Find("Image_off").GetComponent<UnityEngine.UI.Image>();
+        Assert.True(off.enabled);
+        Run("toggle Toggle_job2");
+        Assert.False(off.enabled);
+        Run("toggle Toggle_job2");
+        Assert.True(off.enabled);
+    }
 }

@@ -49,4 +49,18 @@ public class TitleTest : GameTest
         Run("onInstCloseButton");
         Assert.False(Shown("Panel_INST(Clone)"));
     }
+
+    [Fact]
+    public void RecordsShowTheClearCountsByResultLevelAndRole()
+    {
+        ClearData.Instance.ClearNum[1] = 4;
+        ClearData.Instance.ClearLevel[0][2] = 3;
+        ClearData.Instance.ClearJob[1][4] = 2;
+        Run("onClickRecordButton");
+        Assert.True(Shown("Panel_record"));
+        Assert.Equal(new[] { "0", "4", "3", "2", "0" }, new[] { "Text_all_0", "Text_all_1", "Text_level_0_2", "Text_job_1_4", "Text_job_0_4" }.Select(n => Find<Text>(n).text));
+        Run("onClickBackButton");
+        Assert.False(Shown("Panel_record"));
+        Assert.True(Shown("Panel_Menu"));
+    }
 }
