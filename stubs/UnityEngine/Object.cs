@@ -114,7 +114,7 @@ namespace UnityEngine
         public Vector3 position;
         public Vector3 localScale = new Vector3(1, 1, 1);
         public Quaternion rotation;
-        public Transform parent { get; private set; }
+        internal Transform parent;
 
         /// <summary>The child of that name, made when missing.</summary>
         public Transform Find(string n)
