@@ -171,7 +171,6 @@ public static class Player
                 clone.tag = "Dialog";
                 var close = clone.AddComponent<CloseDialog>();
                 var ok = clone.transform.Find("csButton").GetComponent<Button>();
-                ok.transform.Find("Text").GetComponent<Text>();
                 ok.interactable = false;
                 ok.onClick.AddListener(() => close.closeDialog(0));
                 break;
