@@ -12,7 +12,7 @@ public class ToggleImage : MonoBehaviour
 	private void Start()
 	{
 		var toggle = GetComponent<Toggle>();
-		toggle.onValueChanged.AddListener((bool value)=> { OnValueChanged(value); });
+		toggle.onValueChanged.AddListener((bool value)=> { OnValueChanged(toggle.isOn); });
 		// Syncs to the initial state, since the listener fires only on later changes.
 		offGraphic.enabled = !toggle.isOn;
 	}

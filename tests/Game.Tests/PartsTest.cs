@@ -79,6 +79,9 @@ public class PartsTest : GameTest
         Assert.True(off.enabled);
         Run("toggle Toggle_job2");
         Assert.False(off.enabled);
+        var refused = GameObject.Find("Toggle_job3").transform.Find("Image_off").GetComponent<UnityEngine.UI.Image>();
+        Run("toggle Toggle_job3");
+        Assert.True(refused.enabled);
         Run("toggle Toggle_job2");
         Assert.True(off.enabled);
     }
