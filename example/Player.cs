@@ -132,11 +132,13 @@ public static class Player
     {
         if (scene == "Title")
         {
-            new GameObject("Title").AddComponent<TitleScrpit>();
+            var title = new GameObject("Title").AddComponent<TitleScrpit>();
+            new GameObject("Button_load").AddComponent<Button>().onClick.AddListener(title.onClickLoadButton);
         }
         else if (scene == "Start")
         {
             var start = new GameObject("Start").AddComponent<StartScrpit>();
+            new GameObject("Button_start").AddComponent<Button>().onClick.AddListener(start.onClickStartButton);
             for (int i = 0; i < 5; i++)
             {
                 int job = i;
@@ -147,11 +149,20 @@ public static class Player
         }
         else if (scene == "Main")
         {
-            new GameObject("Main").AddComponent<mainScript>();
+            var main = new GameObject("Main").AddComponent<mainScript>();
             for (int i = 0; i < menu.Length; i++)
             {
+                int action = i < 10 ? i + 1 : 11;
                 var button = new GameObject("menu" + i.ToString("00") + "_" + menu[i]).AddComponent<Button>();
                 button.gameObject.tag = "menuButton";
+                if (menu[i] != "status") button.onClick.AddListener(() => main.onClickButton(action));
+            }
+            var moves = new GameObject("Panel_moveButton").transform;
+            int[] moveTypes = { 1, 2, 3, 4, 12 };
+            for (int i = 0; i < moveTypes.Length; i++)
+            {
+                int move = moveTypes[i];
+                moves.Find("mo_move" + (i + 1)).GetComponent<Button>().onClick.AddListener(() => main.onClickButtonMoveOther(move));
             }
         }
     }
@@ -163,9 +174,19 @@ public static class Player
             case "Panel_dialog":
             case "Panel_YesNo":
             case "Panel_End":
-            case "Panel_VirSelect":
                 clone.tag = "Dialog";
                 clone.AddComponent<CloseDialog>();
+                break;
+            case "Panel_VirSelect":
+                clone.tag = "Dialog";
+                var choice = clone.AddComponent<CloseDialog>();
+                for (int i = 0; i < 4; i++)
+                {
+                    int colour = i;
+                    var virus = clone.transform.Find("virButton" + i).GetComponent<Button>();
+                    virus.interactable = false;
+                    virus.onClick.AddListener(() => choice.closeDialog(colour));
+                }
                 break;
             case "Panel_cardSelect":
                 clone.tag = "Dialog";

@@ -49,7 +49,7 @@ public abstract class GameTest : IDisposable
     {
         Run("onClickStartButton", "onClickLevelButton " + level, "onClickNumButton " + roles.Length);
         foreach (int role in roles) Run("toggle Toggle_job" + role);
-        Run("onClickStartButton");
+        Run("click Button_start");
         return Engine.Components.OfType<mainScript>().Single();
     }
 

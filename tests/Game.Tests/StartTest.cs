@@ -45,7 +45,9 @@ public class StartTest : GameTest
     [Fact]
     public void StartOpensMainWithTheChosenGame()
     {
-        Run("onClickLevelButton 3", "onClickNumButton 2", "toggle Toggle_job2", "toggle Toggle_job4", "onClickStartButton");
+        Run("onClickLevelButton 3", "onClickNumButton 2", "toggle Toggle_job2", "click Button_start");
+        Assert.DoesNotContain("scene Main", screen.ToString());
+        Run("toggle Toggle_job4", "click Button_start");
         Assert.Contains("scene Main", screen.ToString());
         Assert.Equal(3, gD.gameLevel);
         Assert.Equal(new[] { 2, 4 }, gD.playJob);

@@ -25,7 +25,7 @@ public class TurnTest : GameTest
     public void NoKeepsTheTurnAndClosesTheDialog()
     {
         Game(1, 0, 1);
-        Run("onClickButton 11");
+        Run("click menu11_endTurn");
         Assert.Equal(GameMessages.GetMessage(16), Find<Text>("dialogText").text);
         Run("onClickyesNoDialog false");
         Assert.False(Shown("Panel_YesNo(Clone)"));
@@ -41,12 +41,12 @@ public class TurnTest : GameTest
         Game(1, 0, 1);
         Decks(new[] { 5, 6, 7, 8, 9 }, new[] { 10, 11, 12, 13, 14 });
         Arrange(new[] { 0, 0 }, new[] { 0, 1, 2, 3, 4, 20 }, new[] { 30 });
-        Run("onClickButton 11", "onClickyesNoDialog true", "toggle Toggle_card(Clone) 0", "click csButton");
+        Run("click menu11_endTurn", "onClickyesNoDialog true", "toggle Toggle_card(Clone) 0", "click csButton");
         Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 20 }, gD.pCard[0]);
         Assert.Equal(new[] { 10, 11 }, gD.g_vDeck);
         Assert.Equal(new[] { 1, 1 }, new[] { gD.Town[10][0], gD.Town[11][0] });
         Assert.Equal(new[] { 1, 1, 1 }, new[] { gD.turnPL, gD.actNum, gD.roundNum });
-        Run("onClickButton 11", "onClickyesNoDialog true");
+        Run("click menu11_endTurn", "onClickyesNoDialog true");
         Assert.Equal(new[] { 7, 8, 30 }, gD.pCard[1]);
         Assert.Equal(new[] { 0, 1, 2 }, new[] { gD.turnPL, gD.actNum, gD.roundNum });
         Restart();
@@ -61,7 +61,7 @@ public class TurnTest : GameTest
         Decks(new[] { 53, 5, 6 }, new[] { 10, 11, 12, 20 });
         gD.g_vDeck.Add(30);
         gD.virusSkip = true;
-        Run("onClickButton 11", "onClickyesNoDialog true");
+        Run("click menu11_endTurn", "onClickyesNoDialog true");
         Assert.Equal(3, gD.Town[20][1]);
         Assert.Equal(new[] { 20, 30 }, gD.vDeck.Take(2).OrderBy(c => c));
         Assert.Equal(new[] { 10, 11, 12 }, gD.vDeck.Skip(2));
@@ -78,7 +78,7 @@ public class TurnTest : GameTest
         Game(1, 0, 1);
         Decks(new[] { 6, 7, 8 }, new[] { 5, 30, 31 });
         gD.Town[5][0] = gD.Town[1][0] = gD.Town[0][0] = 3;
-        Run("onClickButton 11", "onClickyesNoDialog true", "closeDialog 0", "closeDialog 0", "closeDialog 0");
+        Run("click menu11_endTurn", "onClickyesNoDialog true", "closeDialog 0", "closeDialog 0", "closeDialog 0");
         int[] expected = { 3, 3, 1, 0, 2, 3, 1, 0, 0, 1 };
         Assert.Equal(expected, gD.Town.Take(10).Select(t => t[0]));
         Assert.Equal(3, gD.OLevel);
@@ -93,7 +93,7 @@ public class TurnTest : GameTest
         Decks(new[] { 6, 7, 8 }, new[] { 5, 30 });
         gD.Town[5][0] = 3;
         gD.OLevel = 7;
-        Run("onClickButton 11", "onClickyesNoDialog true", "closeDialog 0");
+        Run("click menu11_endTurn", "onClickyesNoDialog true", "closeDialog 0");
         Lost(GameMessages.GetMessage(2));
         Assert.Equal(new[] { 0, 1, 0 }, ClearData.Instance.ClearLevel[0]);
         Assert.Equal(new[] { 0, 0, 0, 1, 1 }, ClearData.Instance.ClearJob[0]);
@@ -109,7 +109,7 @@ public class TurnTest : GameTest
         Decks(new[] { 6, 7, 8 }, new[] { 19, 30 });
         for (int town = 12; town < 19; town++) gD.Town[town][1] = 3;
         gD.Town[19][1] = 2;
-        Run("onClickButton 11", "onClickyesNoDialog true");
+        Run("click menu11_endTurn", "onClickyesNoDialog true");
         Lost(GameMessages.GetMessage(0, "黄"));
     }
 
@@ -118,7 +118,7 @@ public class TurnTest : GameTest
     {
         Game(1, 0, 1);
         Decks(new[] { 6, 7 }, new[] { 29, 30 });
-        Run("onClickButton 11", "onClickyesNoDialog true");
+        Run("click menu11_endTurn", "onClickyesNoDialog true");
         Lost(GameMessages.GetMessage(1));
     }
 
@@ -128,11 +128,11 @@ public class TurnTest : GameTest
         Game(1, 0, 1);
         gD.Town[7][1] = 2;
         gD.bgmVol = 0.3f;
-        Run("onClickButton 1", "click cur_move(Clone) 1");
+        Run("click menu00_walk", "click cur_move(Clone) 1");
         var saved = new { gD.pHere, gD.pDeck, gD.vDeck, hand = gD.pCard[1], town = gD.Town[7], gD.actNum };
         Restart();
         Player.Start();
-        Run("onClickLoadButton");
+        Run("click Button_load");
         Assert.Equal(saved.pHere, gD.pHere);
         Assert.Equal(saved.pDeck, gD.pDeck);
         Assert.Equal(saved.vDeck, gD.vDeck);
