@@ -106,8 +106,6 @@ public class GameUtility : MonoBehaviour {
 		var gD = new gameData();
 		GameObject target = GameObject.Find(fn);
 		if(bgm){
-			// AudioSource volume is 0 to 1, while resetSaveData sets 50 and 100, which Unity
-			// clamps to full volume.
 			target.GetComponent<AudioSource>().volume = gD.bgmVol;
 		}else{
 			target.GetComponent<AudioSource>().volume = gD.SEVol;
@@ -144,9 +142,9 @@ public class GameUtility : MonoBehaviour {
 		gD.obHis.Clear();
 		gD.virusSkip = false;
 		gD.epiFlag = 0;
-		gD.bgmVol = 50;
+		gD.bgmVol = 0.5f;
 		gD.bgmNO = 0;
-		gD.SEVol = 100;
+		gD.SEVol = 1.0f;
 	}
 
 	//セーブデータの作成

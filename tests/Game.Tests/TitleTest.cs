@@ -30,6 +30,7 @@ public class TitleTest : GameTest
     public void InfoOpensAndBackReturnsToTheMenu()
     {
         Run("onClickInfoButton");
+        Assert.Equal(1f, Find<UnityEngine.AudioSource>("AudioButton").volume);
         Assert.True(Shown("Panel_info"));
         Assert.False(Shown("Panel_Menu"));
         Run("onClickBackButton");
