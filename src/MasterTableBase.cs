@@ -51,7 +51,7 @@ public class MasterTableBase<T> where T : MasterBase, new()
     {
         var elements = line.Split(',');
         // Blank lines split into one element and are skipped.
-        if (elements.Length == 1)
+        if (elements.Length == 1 && elements[0] == string.Empty)
         {
             return;
         }
@@ -98,7 +98,7 @@ public class MasterBase
         // are left unset.
         if (info.PropertyType == typeof(int))
         {
-            info.SetValue(this, int.Parse(value), null);
+            info.SetValue(this, int.Parse(value, System.Globalization.CultureInfo.InvariantCulture), null);
         }
         else if (info.PropertyType == typeof(string))
         {
@@ -106,11 +106,11 @@ public class MasterBase
         }
         else if (info.PropertyType == typeof(double))
         {
-            info.SetValue(this, double.Parse(value), null);
+            info.SetValue(this, double.Parse(value, System.Globalization.CultureInfo.InvariantCulture), null);
         }
         else if (info.PropertyType == typeof(float))
         {
-            info.SetValue(this, float.Parse(value), null);
+            info.SetValue(this, float.Parse(value, System.Globalization.CultureInfo.InvariantCulture), null);
         }
     }
 }

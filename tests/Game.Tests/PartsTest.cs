@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -15,12 +16,17 @@ public class PartsTest : GameTest
     [Fact]
     public void MasterTableReadsColumnsByHeaderSkipsBlankAndDropsShortRows()
     {
-        File.WriteAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "test_rows.csv"), "PX,ID,Name\r\n1.5,7,a\r\n\r\n2,8\r\n3,9,c\r\n");
+        File.WriteAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "test_rows.csv"), "PX,ID,Name\r\n1.5,-7,a\r\n\r\n2,8\r\n3,9,c\r\n");
         var table = new MasterTableBase<Row>();
-        table.Load("test_rows");
-        Assert.Equal(new[] { 7, 9 }, table.All.ConvertAll(r => r.ID));
-        Assert.Equal("c", table.All[1].Name);
-        Assert.Equal(1.5f, table.All[0].PX);
+        foreach (string culture in new[] { "de-DE", "fa-IR" })
+        {
+            // The device's locale: a comma for decimals, or another minus sign.
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+            table.Load("test_rows");
+            Assert.Equal(new[] { -7, 9 }, table.All.ConvertAll(r => r.ID));
+            Assert.Equal("c", table.All[1].Name);
+            Assert.Equal(1.5f, table.All[0].PX);
+        }
         Assert.Contains("can't load: 2,8", screen.ToString());
     }
 
