@@ -116,9 +116,10 @@ public class ActionTest : GameTest
     {
         Game(1, 0, 2);
         gD.Vac[3] = 1;
-        Arrange(new[] { 0, 0 }, new[] { 3, 12, 13, 14, 15, 16 }, new[] { 24, 25, 26, 27 });
-        Run("click menu06_cure", "closeDialog 0");
-        Assert.Equal(new[] { 3 }, gD.pCard[0]);
+        Arrange(new[] { 0, 0 }, new[] { 3, 12, 13, 14, 15, 16, 17 }, new[] { 24, 25, 26, 27 });
+        Run("click menu06_cure", "toggle Toggle_card(Clone) 0", "toggle Toggle_card(Clone) 1", "toggle Toggle_card(Clone) 2", "toggle Toggle_card(Clone) 3", "toggle Toggle_card(Clone) 5", "click csButton", "closeDialog 0");
+        Assert.Equal(new[] { 3, 16 }, gD.pCard[0]);
+        Assert.Equal(new[] { 12, 13, 14, 15, 17 }, gD.g_pDeck);
         Assert.Equal(new[] { 0, 1, 0, 1 }, gD.Vac);
         gD.turnPL = gD.turnNum = 1;
         Arranged();
