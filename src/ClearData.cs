@@ -8,7 +8,8 @@ using UnityEngine;
 /// </summary>
 public class ClearData : SavableSingleton<ClearData>
 {
-    public bool clearFlag;
+    // True until a game is saved: with no save there is nothing to load.
+    public bool clearFlag = true;
 
     public List<int> ClearNum;
     public List<List<int>> ClearLevel;

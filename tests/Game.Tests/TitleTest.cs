@@ -5,9 +5,8 @@ using Xunit;
 public class TitleTest : GameTest
 {
     [Fact]
-    public void TitleHidesPanelsResetsStateAndDisablesLoadAfterAFinishedGame()
+    public void TitleHidesPanelsResetsStateAndDisablesLoadWithNoGameSaved()
     {
-        ClearData.Instance.clearFlag = true;
         gD.playerNum = 3;
         gD.pBase.Add(5);
         Player.Start();
