@@ -15,7 +15,7 @@ public abstract class SavableSingleton<T> where T : SavableSingleton<T>, new()
     {
         get
         {
-            if (SavableSingleton<T>.instance == null)
+            if (instance == null)
             {
 
                 //float や decimal を JSON に変換する際の例外処理
@@ -30,25 +30,25 @@ public abstract class SavableSingleton<T> where T : SavableSingleton<T>, new()
                 JsonMapper.RegisterImporter<int, long>((int input) => System.Convert.ToInt64(input));
                 JsonMapper.RegisterImporter<string, decimal>((string input) => System.Convert.ToDecimal(input));
 
-                string str = PlayerPrefs.GetString(SavableSingleton<T>.GetSaveKey());
+                string str = PlayerPrefs.GetString(GetSaveKey());
                 // When no save exists, GetString returns empty and a fresh default instance is
                 // built.
                 if (str.Length > 0)
                 {
-                    SavableSingleton<T>.instance = JsonMapper.ToObject<T>(str);
+                    instance = JsonMapper.ToObject<T>(str);
                 }
                 else
                 {
-                    SavableSingleton<T>.instance = new T();
+                    instance = new T();
                 }
             }
-            return SavableSingleton<T>.instance;
+            return instance;
         }
     }
 
     public void Save()
     {
-        PlayerPrefs.SetString(SavableSingleton<T>.GetSaveKey(), JsonMapper.ToJson(this));
+        PlayerPrefs.SetString(GetSaveKey(), JsonMapper.ToJson(this));
         PlayerPrefs.Save();
     }
 
@@ -57,8 +57,8 @@ public abstract class SavableSingleton<T> where T : SavableSingleton<T>, new()
     {
         // Deletes the saved key and drops the cache, so the next Instance call starts from
         // defaults.
-        PlayerPrefs.DeleteKey(SavableSingleton<T>.GetSaveKey());
-        SavableSingleton<T>.instance = (T)null;
+        PlayerPrefs.DeleteKey(GetSaveKey());
+        instance = null;
     }
 
     private static string GetSaveKey()
