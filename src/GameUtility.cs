@@ -152,55 +152,55 @@ public class GameUtility : MonoBehaviour {
 
 		// Save lists are cleared first because AddRange appends, so repeated saves would otherwise
 		// accumulate old entries.
-		SavableSingleton<SaveData>.Instance.playJob.Clear();
-		SavableSingleton<SaveData>.Instance.pBase.Clear();
-		SavableSingleton<SaveData>.Instance.pHere.Clear();
-		SavableSingleton<SaveData>.Instance.pDeck.Clear();
-		SavableSingleton<SaveData>.Instance.vDeck.Clear();
-		SavableSingleton<SaveData>.Instance.g_pDeck.Clear();
-		SavableSingleton<SaveData>.Instance.g_vDeck.Clear();
-		SavableSingleton<SaveData>.Instance.pCard.Clear();
-		SavableSingleton<SaveData>.Instance.spCard.Clear();
-		SavableSingleton<SaveData>.Instance.Town.Clear();
-		SavableSingleton<SaveData>.Instance.Vac.Clear();
-		SavableSingleton<SaveData>.Instance.vCube.Clear();
-		SavableSingleton<SaveData>.Instance.obHis.Clear();
+		SaveData.Instance.playJob.Clear();
+		SaveData.Instance.pBase.Clear();
+		SaveData.Instance.pHere.Clear();
+		SaveData.Instance.pDeck.Clear();
+		SaveData.Instance.vDeck.Clear();
+		SaveData.Instance.g_pDeck.Clear();
+		SaveData.Instance.g_vDeck.Clear();
+		SaveData.Instance.pCard.Clear();
+		SaveData.Instance.spCard.Clear();
+		SaveData.Instance.Town.Clear();
+		SaveData.Instance.Vac.Clear();
+		SaveData.Instance.vCube.Clear();
+		SaveData.Instance.obHis.Clear();
 
 		var gD = new gameData();
 
-		SavableSingleton<SaveData>.Instance.gameLevel = gD.gameLevel;
-		SavableSingleton<SaveData>.Instance.playerNum = gD.playerNum;
-		SavableSingleton<SaveData>.Instance.playJob.AddRange(gD.playJob);
-		SavableSingleton<SaveData>.Instance.turnNum = gD.turnNum;
-		SavableSingleton<SaveData>.Instance.roundNum = gD.roundNum;
-		SavableSingleton<SaveData>.Instance.actNum = gD.actNum;
-		SavableSingleton<SaveData>.Instance.turnPL = gD.turnPL;
-		SavableSingleton<SaveData>.Instance.pLevel = gD.pLevel;
-		SavableSingleton<SaveData>.Instance.OLevel = gD.OLevel;
-		SavableSingleton<SaveData>.Instance.pBase.AddRange(gD.pBase);
-		SavableSingleton<SaveData>.Instance.pHere.AddRange(gD.pHere);
-		SavableSingleton<SaveData>.Instance.pDeck.AddRange(gD.pDeck);
-		SavableSingleton<SaveData>.Instance.vDeck.AddRange(gD.vDeck);
-		SavableSingleton<SaveData>.Instance.g_pDeck.AddRange(gD.g_pDeck);
-		SavableSingleton<SaveData>.Instance.g_vDeck.AddRange(gD.g_vDeck);
-		SavableSingleton<SaveData>.Instance.pCard.AddRange(gD.pCard);
-		SavableSingleton<SaveData>.Instance.spCard.AddRange(gD.spCard);
-		SavableSingleton<SaveData>.Instance.Town.AddRange(gD.Town);
-		SavableSingleton<SaveData>.Instance.Vac.AddRange(gD.Vac);
-		SavableSingleton<SaveData>.Instance.vCube.AddRange(gD.vCube);
-		SavableSingleton<SaveData>.Instance.obHis.AddRange(gD.obHis);
-		SavableSingleton<SaveData>.Instance.virusSkip = gD.virusSkip;
-		SavableSingleton<SaveData>.Instance.epiFlag = gD.epiFlag;
-		SavableSingleton<SaveData>.Instance.bgmVol = gD.bgmVol;
-		SavableSingleton<SaveData>.Instance.bgmNO = gD.bgmNO;
-		SavableSingleton<SaveData>.Instance.SEVol = gD.SEVol ;
+		SaveData.Instance.gameLevel = gD.gameLevel;
+		SaveData.Instance.playerNum = gD.playerNum;
+		SaveData.Instance.playJob.AddRange(gD.playJob);
+		SaveData.Instance.turnNum = gD.turnNum;
+		SaveData.Instance.roundNum = gD.roundNum;
+		SaveData.Instance.actNum = gD.actNum;
+		SaveData.Instance.turnPL = gD.turnPL;
+		SaveData.Instance.pLevel = gD.pLevel;
+		SaveData.Instance.OLevel = gD.OLevel;
+		SaveData.Instance.pBase.AddRange(gD.pBase);
+		SaveData.Instance.pHere.AddRange(gD.pHere);
+		SaveData.Instance.pDeck.AddRange(gD.pDeck);
+		SaveData.Instance.vDeck.AddRange(gD.vDeck);
+		SaveData.Instance.g_pDeck.AddRange(gD.g_pDeck);
+		SaveData.Instance.g_vDeck.AddRange(gD.g_vDeck);
+		SaveData.Instance.pCard.AddRange(gD.pCard);
+		SaveData.Instance.spCard.AddRange(gD.spCard);
+		SaveData.Instance.Town.AddRange(gD.Town);
+		SaveData.Instance.Vac.AddRange(gD.Vac);
+		SaveData.Instance.vCube.AddRange(gD.vCube);
+		SaveData.Instance.obHis.AddRange(gD.obHis);
+		SaveData.Instance.virusSkip = gD.virusSkip;
+		SaveData.Instance.epiFlag = gD.epiFlag;
+		SaveData.Instance.bgmVol = gD.bgmVol;
+		SaveData.Instance.bgmNO = gD.bgmNO;
+		SaveData.Instance.SEVol = gD.SEVol ;
 
-		SavableSingleton<SaveData>.Instance.Save();
+		SaveData.Instance.Save();
 
 		// Writing a fresh save also resets clearFlag, so a game saved mid-play is not counted as
 		// finished.
-		SavableSingleton<ClearData>.Instance.clearFlag = false;
-		SavableSingleton<ClearData>.Instance.Save();
+		ClearData.Instance.clearFlag = false;
+		ClearData.Instance.Save();
 
 	}
 
@@ -210,32 +210,32 @@ public class GameUtility : MonoBehaviour {
 		// state still holds data duplicates every entry; clear or reset beforehand.
 		var gD = new gameData();
 
-		gD.gameLevel = SavableSingleton<SaveData>.Instance.gameLevel;
-		gD.playerNum = SavableSingleton<SaveData>.Instance.playerNum;
-		gD.playJob.AddRange(SavableSingleton<SaveData>.Instance.playJob);
-		gD.turnNum = SavableSingleton<SaveData>.Instance.turnNum;
-		gD.roundNum = SavableSingleton<SaveData>.Instance.roundNum;
-		gD.actNum = SavableSingleton<SaveData>.Instance.actNum;
-		gD.turnPL = SavableSingleton<SaveData>.Instance.turnPL;
-		gD.pLevel = SavableSingleton<SaveData>.Instance.pLevel;
-		gD.OLevel = SavableSingleton<SaveData>.Instance.OLevel;
-		gD.pBase.AddRange(SavableSingleton<SaveData>.Instance.pBase);
-		gD.pHere.AddRange(SavableSingleton<SaveData>.Instance.pHere);
-		gD.pDeck.AddRange(SavableSingleton<SaveData>.Instance.pDeck);
-		gD.vDeck.AddRange(SavableSingleton<SaveData>.Instance.vDeck);
-		gD.g_pDeck.AddRange(SavableSingleton<SaveData>.Instance.g_pDeck);
-		gD.g_vDeck.AddRange(SavableSingleton<SaveData>.Instance.g_vDeck);
-		gD.pCard.AddRange(SavableSingleton<SaveData>.Instance.pCard);
-		gD.spCard.AddRange(SavableSingleton<SaveData>.Instance.spCard);
-		gD.Town.AddRange(SavableSingleton<SaveData>.Instance.Town);
-		gD.Vac.AddRange(SavableSingleton<SaveData>.Instance.Vac);
-		gD.vCube.AddRange(SavableSingleton<SaveData>.Instance.vCube);
-		gD.obHis.AddRange(SavableSingleton<SaveData>.Instance.obHis);
-		gD.virusSkip = SavableSingleton<SaveData>.Instance.virusSkip;
-		gD.epiFlag = SavableSingleton<SaveData>.Instance.epiFlag;
-		gD.bgmVol = SavableSingleton<SaveData>.Instance.bgmVol;
-		gD.bgmNO = SavableSingleton<SaveData>.Instance.bgmNO;
-		gD.SEVol = SavableSingleton<SaveData>.Instance.SEVol;
+		gD.gameLevel = SaveData.Instance.gameLevel;
+		gD.playerNum = SaveData.Instance.playerNum;
+		gD.playJob.AddRange(SaveData.Instance.playJob);
+		gD.turnNum = SaveData.Instance.turnNum;
+		gD.roundNum = SaveData.Instance.roundNum;
+		gD.actNum = SaveData.Instance.actNum;
+		gD.turnPL = SaveData.Instance.turnPL;
+		gD.pLevel = SaveData.Instance.pLevel;
+		gD.OLevel = SaveData.Instance.OLevel;
+		gD.pBase.AddRange(SaveData.Instance.pBase);
+		gD.pHere.AddRange(SaveData.Instance.pHere);
+		gD.pDeck.AddRange(SaveData.Instance.pDeck);
+		gD.vDeck.AddRange(SaveData.Instance.vDeck);
+		gD.g_pDeck.AddRange(SaveData.Instance.g_pDeck);
+		gD.g_vDeck.AddRange(SaveData.Instance.g_vDeck);
+		gD.pCard.AddRange(SaveData.Instance.pCard);
+		gD.spCard.AddRange(SaveData.Instance.spCard);
+		gD.Town.AddRange(SaveData.Instance.Town);
+		gD.Vac.AddRange(SaveData.Instance.Vac);
+		gD.vCube.AddRange(SaveData.Instance.vCube);
+		gD.obHis.AddRange(SaveData.Instance.obHis);
+		gD.virusSkip = SaveData.Instance.virusSkip;
+		gD.epiFlag = SaveData.Instance.epiFlag;
+		gD.bgmVol = SaveData.Instance.bgmVol;
+		gD.bgmNO = SaveData.Instance.bgmNO;
+		gD.SEVol = SaveData.Instance.SEVol;
 
 	}
 
@@ -245,18 +245,18 @@ public class GameUtility : MonoBehaviour {
 		var gD = new gameData();
 
 		//勝敗別にゲーム数を強化するよ
-		SavableSingleton<ClearData>.Instance.ClearNum[result]++;
+		ClearData.Instance.ClearNum[result]++;
 		//難易度別にゲーム数を強化するよ
 		int lv = gD.gameLevel - 1;
-		SavableSingleton<ClearData>.Instance.ClearLevel[result][lv]++;
+		ClearData.Instance.ClearLevel[result][lv]++;
 		//職業別にゲーム数を強化するよ
 		for ( int i = 0,imax=gD.playJob.Count; i < imax; i++) {
-			SavableSingleton<ClearData>.Instance.ClearJob[result][ gD.playJob[i] ]++;
+			ClearData.Instance.ClearJob[result][ gD.playJob[i] ]++;
 		}
 
 		//クリアフラグオン
-		SavableSingleton<ClearData>.Instance.clearFlag = true;
-		SavableSingleton<ClearData>.Instance.Save();
+		ClearData.Instance.clearFlag = true;
+		ClearData.Instance.Save();
 
 	}
 

@@ -165,9 +165,9 @@ public class mainScript : MonoBehaviour {
 			// Every player starts at town 0, which is also the first base.
 			gD.pHere.Add(0);//参加PCの位置情報（初期地はこの時点で決まっている）
 		}
-		gD.bgmVol = SavableSingleton<SaveData>.Instance.bgmVol;//BGM初期音量読み込み
+		gD.bgmVol = SaveData.Instance.bgmVol;//BGM初期音量読み込み
 		gD.bgmNO = 0;//BGM決定用
-		gD.SEVol = SavableSingleton<SaveData>.Instance.SEVol;//SE初期音量読み込み
+		gD.SEVol = SaveData.Instance.SEVol;//SE初期音量読み込み
 		nowbgm = -1;//BGM切り替えチェック用
 
 		/**************************** ギミック **********************************/
