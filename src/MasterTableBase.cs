@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Linq;
+using System.Globalization;
 
 /// <summary>
 /// Loads a CSV text resource into a list of T, one row per entry.
@@ -90,7 +91,7 @@ public class MasterBase
     /// </summary>
     private void SetField(string key, string value)
     {
-        const BindingFlags flag = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public;
+        const BindingFlags flag = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public;
 
         PropertyInfo info = this.GetType().GetProperty(key, flag);
 
@@ -98,7 +99,7 @@ public class MasterBase
         // are left unset.
         if (info.PropertyType == typeof(int))
         {
-            info.SetValue(this, int.Parse(value, System.Globalization.CultureInfo.InvariantCulture), null);
+            info.SetValue(this, int.Parse(value, CultureInfo.InvariantCulture), null);
         }
         else if (info.PropertyType == typeof(string))
         {
@@ -106,11 +107,11 @@ public class MasterBase
         }
         else if (info.PropertyType == typeof(double))
         {
-            info.SetValue(this, double.Parse(value, System.Globalization.CultureInfo.InvariantCulture), null);
+            info.SetValue(this, double.Parse(value, CultureInfo.InvariantCulture), null);
         }
         else if (info.PropertyType == typeof(float))
         {
-            info.SetValue(this, float.Parse(value, System.Globalization.CultureInfo.InvariantCulture), null);
+            info.SetValue(this, float.Parse(value, CultureInfo.InvariantCulture), null);
         }
     }
 }
