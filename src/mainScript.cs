@@ -558,7 +558,7 @@ public class mainScript : MonoBehaviour {
 				}else{//特殊カード（本来はユニーク化で獲得の記録をとっておく制度）
 				    pl = (GameObject)Resources.Load("Prefab/pcards_sp");
 				}
-				GameObject clone = (GameObject)Instantiate(pl,pcardXY(j, i),transform.rotation);
+				GameObject clone = Instantiate(pl,pcardXY(j, i),transform.rotation);
 				Transform panel_can = GameObject.Find("Panel_Pcard").GetComponent<Transform>();
 				clone.transform.SetParent(panel_can,false);
 				clone.transform.Find("Text").GetComponent<Text>().text = cName[tc_no];
@@ -835,7 +835,7 @@ public class mainScript : MonoBehaviour {
 	//都市選択(テレポードカードクリックより移動)
 	void buttonTownSelect(int tn, int pn, int mvNO) {
 		GameObject pl = (GameObject)Resources.Load("Prefab/cur_move");
-		GameObject clone = (GameObject)Instantiate(pl,posXY(tn,"cur"),transform.rotation);
+		GameObject clone = Instantiate(pl,posXY(tn,"cur"),transform.rotation);
 		Transform panel_can = GameObject.Find("Panel_townButton").GetComponent<Transform>();
 		clone.transform.SetParent(panel_can,false);
 		Button button = clone.transform.GetComponent<Button>();
@@ -1104,7 +1104,7 @@ public class mainScript : MonoBehaviour {
 				if((gD.playJob[gD.turnPL] == 3 && exFlg) || (meetCard[i] == 1 || meetCard[i] == 3)){
 					int pN = i;
 					GameObject pl = (GameObject)Resources.Load("Prefab/chgButton1");
-					GameObject clone = (GameObject)Instantiate(pl,posXY(-1,"cng_a", i),transform.rotation);
+					GameObject clone = Instantiate(pl,posXY(-1,"cng_a", i),transform.rotation);
 					Transform panel_can = GameObject.Find("Canvas").GetComponent<Transform>();
 					clone.transform.SetParent(panel_can,false);
 					Button button = clone.transform.GetComponent<Button>();
@@ -1117,7 +1117,7 @@ public class mainScript : MonoBehaviour {
 				if((gD.playJob[i] == 3 && exFlg) || (meetCard[i] == 2)){
 					int pN = i;
 					GameObject pl = (GameObject)Resources.Load("Prefab/chgButton2");
-					GameObject clone = (GameObject)Instantiate(pl,posXY(-1,"cng_b", i),transform.rotation);
+					GameObject clone = Instantiate(pl,posXY(-1,"cng_b", i),transform.rotation);
 					Transform panel_can = GameObject.Find("Canvas").GetComponent<Transform>();
 					clone.transform.SetParent(panel_can,false);
 					Button button = clone.transform.GetComponent<Button>();
@@ -1491,7 +1491,7 @@ public class mainScript : MonoBehaviour {
 	void makeBackButton() {
        	button_panel.SetActive(false);
 		GameObject pl = (GameObject)Resources.Load("Prefab/Button_back");
-		GameObject clone = (GameObject)Instantiate(pl,posXY(-1,"back"),transform.rotation);
+		GameObject clone = Instantiate(pl,posXY(-1,"back"),transform.rotation);
 		Transform panel_can = GameObject.Find("Panel_townButton").GetComponent<Transform>();
 		clone.transform.SetParent(panel_can,false);
 		Button button = clone.transform.GetComponent<Button>();
